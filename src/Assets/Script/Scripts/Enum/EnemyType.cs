@@ -1,0 +1,10 @@
+public enum EnemyType
+{
+    Normal,
+    Normal2,
+    Chochin,
+    Tank,
+    Charger,
+    BossCharger,
+    BossShooter
+}
