@@ -143,12 +143,13 @@ namespace Player
             foreach (GameObject go in All().Where(g => g.activeInHierarchy))
             {
                 string path = PathOf(go);
-                string scale = go.transform.localScale == Vector3.one ? "" : " scale " + F(go.transform.localScale.x);
+                string scale = (go.transform.localScale == Vector3.one ? "" : " scale " + F(go.transform.localScale.x))
+                    + (go.transform is RectTransform rt && rt.localPosition != Vector3.zero ? " pos " + F(rt.localPosition.x) + ", " + F(rt.localPosition.y) : "");
                 foreach (Component c in go.GetComponents<Component>())
                 {
                     switch (c)
                     {
-                        case TMP_Text t: s.AppendLine("text " + path + ": " + t.text.Replace("\n", " | ")); break;
+                        case TMP_Text t: s.AppendLine("text " + path + ": " + t.text.Replace("\n", " | ") + scale); break;
                         case Image i when i.sprite != null || Tint(i.color) != "" || scale != "":
                             s.AppendLine("image " + path + ": " + (i.sprite != null ? i.sprite.name : "-") + Tint(i.color) + scale); break;
                         case Button b:

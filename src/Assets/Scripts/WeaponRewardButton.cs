@@ -43,6 +43,7 @@ public class WeaponRewardButton : MonoBehaviour
         if(assignedWeapon.weaponLevel == 0)
         {
             PlayerController.Instance.activeWeapons.Add(assignedWeapon);
+            if (AchievementManager.Instance != null) AchievementManager.Instance.AddProgress(AchievementType.UnlockWeapon, 1);
         }
 
         assignedWeapon.LevelUp();

@@ -377,7 +377,7 @@ public class EnemySpawner : MonoBehaviour
 
             if (TryGetValidSpawnPosition(out Vector3 pos))
             {
-                Instantiate(prefab, pos, Quaternion.identity);
+                EnemyDifficultyManager.Instance.ManageEnemyDifficultyScaling(Instantiate(prefab, pos, Quaternion.identity));
             }
 
             yield return new WaitForSeconds(interval);
@@ -400,7 +400,7 @@ public class EnemySpawner : MonoBehaviour
 
                 if (TryGetValidSpawnPosition(out Vector3 pos))
                 {
-                    Instantiate(prefab, pos, Quaternion.identity);
+                    EnemyDifficultyManager.Instance.ManageEnemyDifficultyScaling(Instantiate(prefab, pos, Quaternion.identity));
                 }
 
                 spawned++;

@@ -181,6 +181,7 @@ public class PetSelectionManager : MonoBehaviour
             {
                 CompendiumManager.Instance.UnlockEntry(currentPet.petID.ToLower());
             }
+            if (AchievementManager.Instance != null) AchievementManager.Instance.AddProgress(AchievementType.UnlockPet, 1);
 
             // Refrescamos dinámicamente para verificar si era el pet requerido para desbloquear al secreto
             CalculateVisiblePets();
