@@ -61,7 +61,7 @@ namespace Player
 
         // The active object named NAME, or whose path ends with /NAME, that passes the filter.
         public static GameObject Find(string name, Func<GameObject, bool> filter = null) =>
-            All().FirstOrDefault(go => (go.name == name || PathOf(go).EndsWith("/" + name)) && go.activeInHierarchy && (filter == null || filter(go)));
+            All().FirstOrDefault(go => ("/" + PathOf(go)).EndsWith("/" + name) && go.activeInHierarchy && (filter == null || filter(go)));
 
         static IEnumerable<GameObject> All() => EngineHost.SceneRoots.SelectMany(Tree);
 

@@ -38,16 +38,47 @@ namespace Game.Tests
 
         protected static string Screen => Session.Show();
 
+        protected static GameObject Find(string name) => Session.Find(name);
+
+        protected static bool Active(string name) => Session.Find(name) != null;
+
         protected static T Get<T>(string name) => Session.Find(name).GetComponent<T>();
 
         protected static string Text(string name) => Get<TMPro.TMP_Text>(name).text;
 
-        // From the start to a run's first frames: the menu, the upgrade scene, the run's intro skipped.
+        protected static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
+        protected static string Sprite(string name) => Get<UnityEngine.UI.Image>(name).sprite?.name;
+
+        // From the start to a run's first frame of play: the menu, the upgrade scene, the run's intro skipped.
         protected void StartRun(params string[] inUpgradeScene)
         {
             Do("key Space", "click GoToPlay");
             Do(inUpgradeScene);
             Do("click StartGame", "key Space");
+        }
+
+        // Plays on as a user who keeps moving in a circle, picks the first card, opens chests, until the
+        // time has passed or the condition holds.
+        protected void PlayUntil(float seconds, Func<bool> done = null)
+        {
+            string[] moves = { "D", "D+W", "W", "A+W", "A", "A+S", "S", "D+S" };
+            for (int step = 0; step < seconds * 2 && (done == null || !done()); step++)
+            {
+                if (Active("SelectUpgrade1")) Do("click SelectUpgrade1");
+                else if (Active("OnOpenButtonClicked")) Do("click OnOpenButtonClicked");
+                else if (Active("SelectWeapon1")) Do("click SelectWeapon1");
+                else Do("hold " + moves[step % moves.Length] + " 0.5");
+            }
+        }
+
+        // The wave's clock runs out at once: the wave ends on the next frames.
+        protected void EndWave(int stage)
+        {
+            GameManager.Instance.currentStage = stage;
+            GameManager.Instance.gameTime = 0.01f;
+            session.Frames(2);
         }
 
         public void Dispose()
