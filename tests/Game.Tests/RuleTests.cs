@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The rules the jobs rest on: levels, damage, difficulty, the wave end's panels, the record, music and sounds.
+    // The rules the jobs rest on: levels, shield, evasion and crits, difficulty, the wave end's panels, the record, music and sounds.
     public class RuleTests : PlayTest
     {
         static PlayerController Hero => PlayerController.Instance;
@@ -22,6 +22,18 @@ namespace Game.Tests
             Assert.Equal(2, Hero.currentLevel);
             Hero.GetExperience(0.5f);
             Assert.Equal(3, Hero.currentLevel);
+        }
+
+        [Fact]
+        public void ShieldTakesAHitBeforeHealth()
+        {
+            StartRun();
+            Hero.maxShield = Hero.currentShield = 2f;
+            float health = Hero.playerHealth;
+            Hero.TakeDamage(3f);
+            session.Frames(1);
+            Assert.Equal(0f, Hero.currentShield);
+            Assert.Equal(health - 1f, Hero.playerHealth, 3);
         }
 
         [Fact]
@@ -77,6 +89,11 @@ namespace Game.Tests
             Do("click SelectWeapon1", "wait 0.1");
             EnemyController gaki = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyController>()).First();
             Assert.Equal(2f * 1.2f, gaki.health, 3);
+            EndWave(5);
+            Do("click OnClickKitsune", "key Space");
+            EndWave(6);
+            Do("click SelectWeapon1", "wait 0.1");
+            Assert.Equal(8f * 1.066f * 2f, Find("Kappa(Clone)").GetComponent<EnemyController>().health, 3);
         }
 
         [Fact]
@@ -102,6 +119,22 @@ namespace Game.Tests
             EndWave(10);
             Do("click OnClickKitsuneA", "key Space", "wait 3.5");
             Assert.Equal(20, GameObject.FindGameObjectsWithTag("BossAttack").Length);
+        }
+
+        [Fact]
+        public void EveryKindOfPlayAddsAchievementProgress()
+        {
+            PlayerPrefs.SetInt("Tanuki_Unlocked", 1);
+            PlayerPrefs.SetInt("TotalCoins", 150);
+            StartRun("click NextPet", "click NextPet", "click actionButton");
+            PlayUntil(70, () => Active("SelectWeapon1"));
+            Do("click SelectWeapon1");
+            PlayUntil(5);
+            Assert.Equal(1, PlayerPrefs.GetInt("ACH_Friends"));
+            Assert.Equal(1, PlayerPrefs.GetInt("ACH_Arsenal"));
+            Assert.Equal(60, PlayerPrefs.GetInt("ACH_Survivor"));
+            Assert.Equal(15, PlayerPrefs.GetInt("ACH_Hoarder"));
+            Assert.Equal(GameManager.Instance.enemiesKilled, PlayerPrefs.GetInt("ACH_Slayer"));
         }
 
         [Fact]
