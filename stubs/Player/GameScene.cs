@@ -106,7 +106,7 @@ namespace Player
             pc.pickupRange = 3f;
             pc.currentLevel = 1;
             pc.maxLevel = 100;
-            pc.playerMaxHealth = 30f;
+            pc.playerMaxHealth = 50f;
             pc.damagePopupPrefab = popup;
             pc.shadowBase = Sprite("shadowBase", go.transform, "player", typeof(ShadowSync));
             pc.shadowOni = Sprite("shadowOni", go.transform, "player", typeof(ShadowSync));
