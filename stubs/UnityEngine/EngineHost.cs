@@ -79,7 +79,7 @@ namespace UnityEngine
         public static void PressMouse() => Input.mouseDown = true;
 
         // Calls a method as the engine calls a script: an exception is logged and play goes on.
-        public static void Invoke(object target, Action call)
+        internal static void Invoke(object target, Action call)
         {
             try { call(); }
             catch (Exception e) { LogException(e); }
@@ -163,11 +163,14 @@ namespace UnityEngine
 
         // ---------------- messages ----------------
 
+        // The message methods of a script's type, filled by name (any access).
+#pragma warning disable CS0649
         internal sealed class Messages
         {
             public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy,
                 OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D, OnCollisionEnter2D, OnCollisionStay2D, OnCollisionExit2D;
         }
+#pragma warning restore CS0649
 
         static readonly Dictionary<Type, Messages> messageCache = new Dictionary<Type, Messages>();
 

@@ -20,7 +20,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         public Rigidbody2D attachedRigidbody
         {
@@ -32,7 +31,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector2 Center => transform.position + (Vector3)offset;
+        internal Vector2 Center => transform.position;
         internal virtual float WorldRadius => 0f;
         internal bool Live => !isDestroyed && enabledField && gameObject.activeInHierarchy;
     }
@@ -50,10 +49,7 @@ namespace UnityEngine
     public sealed class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics2D
@@ -133,7 +129,7 @@ namespace UnityEngine
         static void SendTo(Collider2D self, Collider2D other, bool trigger, Contact contact)
         {
             if (self.isDestroyed || !self.gameObject.activeInHierarchy) return;
-            object arg = trigger ? other : new Collision2D { collider = other, otherCollider = self };
+            object arg = trigger ? other : new Collision2D { collider = other };
             foreach (Component c in self.gameObject.components.ToArray())
             {
                 if (!(c is MonoBehaviour m) || m.isDestroyed) continue;

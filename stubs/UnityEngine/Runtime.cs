@@ -130,7 +130,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public override string ToString() => width + " x " + height;
     }
 
     // The window's resolution and mode are kept across starts, as the Unity player keeps them.
@@ -160,9 +159,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => level = index;
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class Application
@@ -186,13 +183,11 @@ namespace UnityEngine
 
         public int value;
 
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
             foreach (string n in layerNames)
-                if (NameToLayer(n) >= 0) mask |= 1 << NameToLayer(n);
+                if (Array.IndexOf(names, n) >= 0) mask |= 1 << Array.IndexOf(names, n);
             return mask;
         }
 
@@ -202,7 +197,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect = 16f / 9f;
 

@@ -76,6 +76,8 @@ namespace Game.Tests
             Do("key LeftShift+R");
             Assert.False(PlayerPrefs.HasKey("TotalCoins"));
             Assert.Equal("Menu", EngineHost.ActiveScene);
+            Do("key LeftShift+P");
+            Assert.Equal(999999, PlayerPrefs.GetInt("TotalCoins"));
         }
 
         [Fact]
@@ -87,6 +89,8 @@ namespace Game.Tests
             Assert.Equal(1f, Find("CreditsScene").transform.localScale.x, 2);
             Do("click OpenSettings", "click CloseSettings");
             Assert.Contains("selected Canvas/MainMenu/OpenSettings", Screen);
+            Do("click OpenCompendium", "wait 0.5");
+            Assert.Equal(0.8f, Get<UnityEngine.UI.Image>("gridContent/Slot(Clone)").color.r, 2);
         }
     }
 }

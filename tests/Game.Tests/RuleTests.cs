@@ -111,6 +111,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChargerStopsFlashesThenCharges()
+        {
+            StartRun();
+            GameObject charger = Object.Instantiate(Field<GameObject>(EnemySpawner.Instance, "ushiOni"), Hero.transform.position + new Vector3(6, 0), Quaternion.identity);
+            Do("wait 0.05");
+            Assert.Equal(Color.red, charger.GetComponent<SpriteRenderer>().color);
+            Assert.Equal(Vector2.zero, charger.GetComponent<Rigidbody2D>().linearVelocity);
+            Do("wait 1.6");
+            Assert.Equal(10f, charger.GetComponent<Rigidbody2D>().linearVelocity.magnitude, 2);
+        }
+
+        [Fact]
+        public void KnockbackPushesAnEnemyBackForAMoment()
+        {
+            StartRun();
+            GameObject gaki = Object.Instantiate(Field<GameObject>(EnemySpawner.Instance, "enemy1"), Hero.transform.position + new Vector3(8, 0), Quaternion.identity);
+            Do("wait 0.1");
+            gaki.GetComponent<EnemyController>().GetPushed(5f, Vector2.right);
+            Do("wait 0.05");
+            Assert.Equal(5f, gaki.GetComponent<Rigidbody2D>().linearVelocity.x, 2);
+            Do("wait 0.2");
+            Assert.True(gaki.GetComponent<Rigidbody2D>().linearVelocity.x < 0f);
+        }
+
+        [Fact]
         public void BossShooterFiresARingOfProjectiles()
         {
             StartRun();

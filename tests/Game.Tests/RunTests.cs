@@ -237,6 +237,8 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Unlocked_mascara_oni"));
             Assert.Contains("music: oniWaves", Screen);
             Assert.NotEqual(health, Hero.playerMaxHealth);
+            Do("wait 1");
+            Assert.True(Active("OniChochin(Clone)"));
         }
 
         [Fact]

@@ -17,6 +17,8 @@ namespace Game.Tests
         {
             Enter(300);
             Assert.False(Active("BuySlot"));
+            Do("wait 1");
+            Assert.NotEqual(0f, Find("openButton/ToggleScroll").transform.localPosition.x);
             Do("click ToggleScroll", "wait 1", "click BuySlot");
             Assert.Equal("Current slots: 3", Text("slotsLevelText"));
             Assert.Equal("200", Text("totalCoinsText"));
