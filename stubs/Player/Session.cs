@@ -36,24 +36,35 @@ namespace Player
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
-            string arg = string.Join(" ", words.Skip(1));
-            switch (words[0])
+            try
+            {
+                if (!Play(words[0], words.Skip(1).ToArray())) return false;
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                EngineHost.Output("bad command: " + line);
+            }
+            return !EngineHost.QuitRequested;
+        }
+
+        bool Play(string command, string[] args)
+        {
+            string arg = string.Join(" ", args);
+            switch (command)
             {
                 case "click": Click(arg); break;
                 case "key": Keys(arg, 1); break;
-                case "hold":
-                    Keys(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Seconds(words[words.Length - 1]));
-                    break;
+                case "hold": Keys(string.Join(" ", args.Take(args.Length - 1)), Seconds(args[args.Length - 1])); break;
                 case "wait": Frames(Seconds(arg)); break;
                 case "hover": Pointer<IPointerEnterHandler>(arg, (h, d) => h.OnPointerEnter((PointerEventData)d)); break;
                 case "leave": Pointer<IPointerExitHandler>(arg, (h, d) => h.OnPointerExit((PointerEventData)d)); break;
                 case "select": Select(arg); break;
-                case "set": SetValue(words[1], string.Join(" ", words.Skip(2))); break;
+                case "set": SetValue(args[0], string.Join(" ", args.Skip(1))); break;
                 case "show": EngineHost.Output(Show()); break;
                 case "quit": return false;
-                default: EngineHost.Output("unknown command: " + words[0]); break;
+                default: EngineHost.Output("unknown command: " + command); break;
             }
-            return !EngineHost.QuitRequested;
+            return true;
         }
 
         static int Seconds(string s) =>
@@ -82,7 +93,7 @@ namespace Player
         {
             GameObject go = Require(name, g => g.GetComponent<Button>() is Button b && b.interactable);
             if (go == null) return;
-            PointerEventData data = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = go } };
+            PointerEventData data = PointerAt(go);
             EngineHost.PressMouse();
             ExecuteEvents.Execute<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
             Frames(1);
@@ -90,6 +101,9 @@ namespace Player
             ExecuteEvents.Execute<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((PointerEventData)d));
             Frames(2);
         }
+
+        static PointerEventData PointerAt(GameObject go) =>
+            new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = go } };
 
         void Keys(string keys, int frames)
         {
@@ -109,7 +123,7 @@ namespace Player
         {
             GameObject go = Require(name);
             if (go == null) return;
-            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = go } }, f);
+            ExecuteEvents.Execute(go, PointerAt(go), f);
             Frames(2);
         }
 
