@@ -154,7 +154,8 @@ namespace Player
             s.AppendLine("== " + EngineHost.ActiveScene + "  timeScale " + F(Time.timeScale));
             if (EventSystem.current?.currentSelectedGameObject is GameObject selected && selected != null)
                 s.AppendLine("selected " + PathOf(selected));
-            foreach (GameObject go in All().Where(g => g.activeInHierarchy))
+            GameObject[] active = All().Where(g => g.activeInHierarchy).ToArray();
+            foreach (GameObject go in active)
             {
                 string path = PathOf(go);
                 string scale = (go.transform.localScale == Vector3.one ? "" : " scale " + F(go.transform.localScale.x))
@@ -181,7 +182,7 @@ namespace Player
                     }
                 }
             }
-            IEnumerable<string> music = All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<AudioSource>())
+            IEnumerable<string> music = active.SelectMany(g => g.GetComponents<AudioSource>())
                 .Where(a => a.loop && a.isPlaying).Select(a => a.clip != null ? a.clip.name : a.name).Distinct();
             s.AppendLine("music: " + string.Join(", ", music));
             s.Append("sounds: " + string.Join(", ", EngineHost.SoundsPlayed.GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));

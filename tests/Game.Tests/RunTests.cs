@@ -224,7 +224,6 @@ namespace Game.Tests
         [Fact]
         public void OniMaskAfterWaveFiveChangesPlayerWorldAndWave()
         {
-            float health = 0;
             ChooseOni();
             Assert.Equal("mask_oni", Sprite("maskSlot"));
             Assert.Equal("kanabo", Sprite("maskWeaponHUDSlot"));
@@ -236,7 +235,7 @@ namespace Game.Tests
             Assert.Equal(370f, Hero.moveSpeed);
             Assert.Equal(1, PlayerPrefs.GetInt("Unlocked_mascara_oni"));
             Assert.Contains("music: oniWaves", Screen);
-            Assert.NotEqual(health, Hero.playerMaxHealth);
+            Assert.Equal(50f * 1.15f + 10f, Hero.playerMaxHealth, 3);
             Do("wait 1");
             Assert.True(Active("OniChochin(Clone)"));
         }
