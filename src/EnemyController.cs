@@ -248,10 +248,10 @@ public class EnemyController : MonoBehaviour
         
         perpendicularDir.Normalize();
 
-        GameObject projectileLeft = Instantiate(projectilePrefab, transform.position, Quaternion.identity);
+        GameObject projectileLeft = Instantiate(chargeProjectilePrefab, transform.position, Quaternion.identity);
         projectileLeft.GetComponent<Rigidbody2D>().linearVelocity = perpendicularDir * chargeProjectileSpeed;
 
-        GameObject projectileRight = Instantiate(projectilePrefab, transform.position, Quaternion.identity);
+        GameObject projectileRight = Instantiate(chargeProjectilePrefab, transform.position, Quaternion.identity);
         projectileRight.GetComponent<Rigidbody2D>().linearVelocity = -perpendicularDir * chargeProjectileSpeed;
     }
 

@@ -210,7 +210,7 @@ namespace Player
             e.health = health;
             e.Set("spriteRenderer", go.GetComponent<SpriteRenderer>()).Set("rb", go.GetComponent<Rigidbody2D>())
                 .Set("destroyEffect", drops.effect).Set("xpShardPrefab", drops.shard).Set("damagePopupPrefab", drops.popup)
-                .Set("chestPrefab", drops.chest).Set("projectilePrefab", drops.bossProjectile).Set("isBossCharger", type == EnemyType.BossCharger);
+                .Set("chestPrefab", drops.chest).Set(type == EnemyType.BossCharger ? "chargeProjectilePrefab" : "projectilePrefab", drops.bossProjectile).Set("isBossCharger", type == EnemyType.BossCharger);
             if (parent == null) EngineHost.MarkPrefab(go);
             return go;
         }

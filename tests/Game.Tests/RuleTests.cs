@@ -123,6 +123,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChargerBossFiresItsChargeProjectilesToTheSides()
+        {
+            StartRun();
+            Object.Instantiate(Field<GameObject>(EnemySpawner.Instance, "oniBossPrefab"), Hero.transform.position + new Vector3(6, 0), Quaternion.identity);
+            Do("wait 1.7");
+            Assert.Equal(2, GameObject.FindGameObjectsWithTag("BossAttack").Length);
+        }
+
+        [Fact]
         public void KnockbackPushesAnEnemyBackForAMoment()
         {
             StartRun();

@@ -278,8 +278,10 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("ACH_Slayer", 99);
             StartRun();
+            AchievementManager.Instance.achievements.Add(new Achievement { achievementID = "Card", type = AchievementType.KillEnemies, targetValue = 1, rewardID = "kappa" });
             PlayUntil(20, () => GameManager.Instance.enemiesKilled > 0);
             Assert.Contains("Achievement complete: Slayer", log);
+            Assert.True(CompendiumManager.Instance.IsUnlocked("kappa"));
             Do("key P", "click pausePanel/TrueMainMenuScene", "click GoToPlay", "click NextPet", "click NextPet");
             Assert.Equal("BUY (150)", Text("actionButtonText"));
         }

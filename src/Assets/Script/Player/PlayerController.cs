@@ -577,6 +577,8 @@ public class PlayerController : MonoBehaviour
         UIController.Instance.creditsPanel.GetComponent<CinematicCredits>().EndCredits();
         
         yield return new WaitForSeconds(2f);
+        evasionChance = 0;
+        lastDamageTime = float.NegativeInfinity;
         TakeDamage(1e18f);
     }
     }

@@ -49,6 +49,7 @@ public class AchievementManager : MonoBehaviour
 
         // Esto es para desbloquear la carta correspondiente
         PlayerPrefs.SetInt(a.rewardID + "_Unlocked", 1);
+        if (CompendiumManager.Instance != null) CompendiumManager.Instance.UnlockEntry(a.rewardID);
         PlayerPrefs.Save();
     }
 

@@ -97,6 +97,7 @@ public class AudioManager : MonoBehaviour
         }
         source.volume = 0f;
         source.Stop();
+        source.volume = startVolume;
     }
 
     public IEnumerator FadeIn(AudioSource source, float duration, float targetVolume = 1f)
@@ -119,6 +120,7 @@ public class AudioManager : MonoBehaviour
         if (oniWaves.isPlaying) StartCoroutine(FadeOut(oniWaves, 1f));
         if (kitsuneWaves.isPlaying) StartCoroutine(FadeOut(kitsuneWaves, 1f));
         if (initialWave.isPlaying) StartCoroutine(FadeOut(initialWave, 1f));
+        if (endlessWave.isPlaying) StartCoroutine(FadeOut(endlessWave, 1f));
 
         StartCoroutine(FadeIn(menuSound, 1f));
     }
