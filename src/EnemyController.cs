@@ -310,6 +310,8 @@ public class EnemyController : MonoBehaviour
 
     public void TakeDamage(float damage, bool isCritical = false)
     {
+        if (health <= 0) return;
+
         health -= damage;
 
         if (damagePopupPrefab != null)

@@ -250,6 +250,7 @@ namespace Game.Tests
             EnemyController boss = Find("Gozu(Clone)").GetComponent<EnemyController>();
             Assert.Equal(160f, boss.health);
             boss.TakeDamage(1000f);
+            boss.TakeDamage(1000f); // a second weapon hits in the same frame
             Do("wait 1");
             Assert.Equal(25 + 75 + 100, PlayerPrefs.GetInt("TotalCoins"));
             Assert.Equal(1, PlayerPrefs.GetInt("OniPet_Unlocked"));
