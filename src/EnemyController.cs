@@ -131,14 +131,14 @@ public class EnemyController : MonoBehaviour
 
     void FlipSprite()
     {
-        bool spriteShoudFlip = PlayerController.Instance.transform.position.x > transform.position.x;
+        bool spriteShouldFlip = PlayerController.Instance.transform.position.x > transform.position.x;
         
         if (invertFlipDirection) 
         {
-            spriteShoudFlip = !spriteShoudFlip;
+            spriteShouldFlip = !spriteShouldFlip;
         }
         
-        spriteRenderer.flipX = spriteShoudFlip;
+        spriteRenderer.flipX = spriteShouldFlip;
     }
 
     void MoveToPlayer()

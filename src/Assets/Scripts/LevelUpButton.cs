@@ -79,7 +79,7 @@ public class LevelUpButton : MonoBehaviour
 
         UIController.Instance.UpdateObjectsHUD();
 
-        UIController.Instance.LecelUpPanelClose();
+        UIController.Instance.LevelUpPanelClose();
         AudioManager.Instance.PlayButtonSound();
     }
 }

@@ -242,7 +242,7 @@ public class UIController : MonoBehaviour
         coinsText.text = EconomyManager.Instance.GetTotalCoins().ToString();
     }
 
-    public void LecelUpPanelOpen()
+    public void LevelUpPanelOpen()
     {
         levelUpPanel.SetActive(true); // Display the panel (make sure it's active in the inspector beforehand though)
         Cursor.visible = true; // Make the cursor visible
@@ -252,7 +252,7 @@ public class UIController : MonoBehaviour
         Time.timeScale = 0; // Pause the game logic
     }
 
-    public void LecelUpPanelClose()
+    public void LevelUpPanelClose()
     {
         levelUpPanel.SetActive(false); //Hide the panel
         Cursor.visible = false; // Hide the cursor

@@ -352,7 +352,7 @@ public class PlayerController : MonoBehaviour
 
         if (availableOptions.Count > 0)
         {
-            UIController.Instance.LecelUpPanelOpen();
+            UIController.Instance.LevelUpPanelOpen();
 
             for (int i = 0; i < availableOptions.Count; i++)
             {
