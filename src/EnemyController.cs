@@ -160,7 +160,7 @@ public class EnemyController : MonoBehaviour
             if (neighbor.gameObject == gameObject) continue;
             if (!neighbor.CompareTag("Enemy")) continue;
 
-            Vector2 pushDir = (Vector2)(transform.position - neighbor.transform.position);
+            Vector2 pushDir = transform.position - neighbor.transform.position;
             float dist = pushDir.magnitude;
 
             if (dist < 0.001f)
@@ -212,7 +212,7 @@ public class EnemyController : MonoBehaviour
         
         rb.linearVelocity = dir * currentSpeed;
 
-        if (gameObject.GetComponent<EnemyController>().enemyType == EnemyType.BossCharger)
+        if (enemyType == EnemyType.BossCharger)
         {
             ShootSideProjectiles(dir);
         }
@@ -221,14 +221,14 @@ public class EnemyController : MonoBehaviour
 
         yield return new WaitForSeconds(chargeDuration * 0.5f);
 
-        if (gameObject.GetComponent<EnemyController>().enemyType == EnemyType.BossCharger)
+        if (enemyType == EnemyType.BossCharger)
         {
             ShootSideProjectiles(dir);
         }
 
         yield return new WaitForSeconds(chargeDuration * 0.3f);
 
-        if (gameObject.GetComponent<EnemyController>().enemyType == EnemyType.BossCharger)
+        if (enemyType == EnemyType.BossCharger)
         {
             ShootSideProjectiles(dir);
         }

@@ -168,7 +168,7 @@ public class EnemySpawner : MonoBehaviour
     // ------------------ PATH ROUNDS ( 6-11) ------------------
     private void StartPathRound(int round)
     {
-        switch ((GameManager.Instance.chosenPath))
+        switch (GameManager.Instance.chosenPath)
         {
             case GameManager.PlayerPath.Oni:
                 StartOniRound(round);

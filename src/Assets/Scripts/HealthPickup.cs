@@ -13,7 +13,7 @@ public class HealthPickup : MonoBehaviour
             if (PlayerController.Instance.playerHealth > PlayerController.Instance.playerMaxHealth)
             {
                 PlayerController.Instance.playerHealth = PlayerController.Instance.playerMaxHealth;
-            };
+            }
             UIController.Instance.UpdatePlayerHealth();
 
             Destroy(this.gameObject);
