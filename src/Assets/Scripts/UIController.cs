@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI; // Required for manipulating UI elements
-using TMPro; // << NECESARIO: Para cambiar el texto del Timer
+using TMPro; // Para cambiar el texto del Timer
 using UnityEngine.SceneManagement;
 using UnityEngine.Video;
 
@@ -19,7 +19,7 @@ public class UIController : MonoBehaviour
     [SerializeField] private Slider playerExperienceSlider;
     // Game over screen object
     [SerializeField] public GameObject gameOverPanel;
-    [SerializeField] public GameObject pausePanel; // << NECESARIO: Tu panel de pausa
+    [SerializeField] public GameObject pausePanel; // Tu panel de pausa
     [SerializeField] public GameObject maskPanel; // Panel de máscara
     [SerializeField] public GameObject maskOniPanel; // Panel de máscara Oni
     [SerializeField] public GameObject maskKitsunePanel; // Panel de máscara Kitsune
@@ -266,7 +266,7 @@ public class UIController : MonoBehaviour
     {
         Time.timeScale = 0; // Pausar juego
         Cursor.visible = true; // Mostrar cursor
-        timerText.enabled = false; // << NUEVO >> OCULTA EL TIMER DEL NIVEL
+        timerText.enabled = false; // Oculta el timer del nivel
         maskPanel.SetActive(true); // Mostrar panel de máscara
     }
 
