@@ -556,13 +556,13 @@ public class UIController : MonoBehaviour
             {
                 // El slot de la lista es un hueco vacío => sin imagen
                 itemSlots[i].sprite = null;
-                itemSlots[i].color = new Color(0, 0, 0, 0);
+                itemSlots[i].color = Color.clear;
 
                 // Pause menu inventory
                 if (i < pauseItemSlots.Length && pauseItemSlots[i] != null)
                 {
                     pauseItemSlots[i].sprite = null;
-                    pauseItemSlots[i].color = new Color(0, 0, 0, 0);
+                    pauseItemSlots[i].color = Color.clear;
                     pauseItemLevelTexts[i].gameObject.SetActive(false); // Hide empty level text
                 }
             }
@@ -788,7 +788,7 @@ public class UIController : MonoBehaviour
         canvasTelon.sortingOrder = 999;
 
         Image imagenTelon = telon.AddComponent<Image>();
-        imagenTelon.color = new Color(0f, 0f, 0f, 0f);
+        imagenTelon.color = Color.clear;
 
         float duracionTransicion = 3f;
         float tiempo = 0f;
@@ -801,7 +801,7 @@ public class UIController : MonoBehaviour
             imagenTelon.color = new Color(0f, 0f, 0f, alpha);
             yield return null;
         }
-        imagenTelon.color = new Color(0f, 0f, 0f, 1f);
+        imagenTelon.color = Color.black;
 
         // Ocultar HUDs tapados por el telón
         if (timerText != null) timerText.gameObject.SetActive(false);

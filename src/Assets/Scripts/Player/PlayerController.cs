@@ -252,7 +252,7 @@ public class PlayerController : MonoBehaviour
 
     private IEnumerator BlinkRed()
     {
-        spriteRenderer.color = new Color(1f, 0f, 0f, 1f);
+        spriteRenderer.color = Color.red;
 
         yield return new WaitForSeconds(0.1f);
 
