@@ -132,7 +132,8 @@ namespace UnityEngine
         public int height;
     }
 
-    // The window's resolution and mode are kept across starts, as the Unity player keeps them.
+    // The window's resolution and mode are kept across starts, as the Unity player keeps them;
+    // in a window, currentResolution is the desktop's, as in Unity.
     public static class Screen
     {
         const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", FullscreenKey = "Screenmanager Fullscreen mode";
@@ -141,7 +142,7 @@ namespace UnityEngine
 
         static Resolution R(int w, int h) => new Resolution { width = w, height = h };
 
-        public static Resolution currentResolution => R(PlayerPrefs.GetInt(WidthKey, 1920), PlayerPrefs.GetInt(HeightKey, 1080));
+        public static Resolution currentResolution => fullScreen ? R(PlayerPrefs.GetInt(WidthKey, 1920), PlayerPrefs.GetInt(HeightKey, 1080)) : R(1920, 1080);
 
         public static bool fullScreen
         {

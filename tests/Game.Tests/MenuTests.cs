@@ -55,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsAreKeptForTheNextStart()
         {
-            Do("key Space", "click OpenSettings", "set resolutionDropdown 1", "set volumeSlider 0.5", "set qualityDropdown 0", "click CloseSettings");
+            Do("key Space", "click OpenSettings", "set fullscreenToggle false", "set resolutionDropdown 1", "set volumeSlider 0.5", "set qualityDropdown 0", "click CloseSettings");
             PlayerPrefs.Save();
             EngineHost.Reset();
             Player.Session.Start();
@@ -64,6 +64,7 @@ namespace Game.Tests
             Assert.Contains("resolutionDropdown: 1 1600 x 900", screen);
             Assert.Contains("qualityDropdown: 0 Low", screen);
             Assert.Contains("volumeSlider: 0.5 / 1", screen);
+            Assert.Contains("fullscreenToggle: False", screen);
         }
 
         [Fact]

@@ -154,6 +154,9 @@ namespace Game.Tests
             Do("click CloseSettings", "click ResumeGame");
             Assert.False(Active("pausePanel"));
             Assert.Equal(1f, Time.timeScale);
+            Do("key P", "key P"); // the pause key also closes the pause
+            Assert.False(Cursor.visible);
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         }
 
         // A chest as an enemy drops it, where the player stands.
@@ -191,6 +194,9 @@ namespace Game.Tests
             Do("wait 0.1", "click OnOpenButtonClicked");
             Assert.Equal("¡EVERYTHING MAXED OUT!\n Received 50 Coins", Text("winningItemText"));
             Assert.Equal("50", Text("coinsText"));
+            Do("key Space"); // skips the pop: the reward stays in view
+            Assert.True(Active("chestUIPanel"));
+            Assert.Equal(2f, Find("winningBigImage").transform.localScale.x);
         }
 
         [Fact]

@@ -30,6 +30,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ScrollShowsEachPanelAtTheLastCrossingPoint()
+        {
+            Enter(300);
+            Get<UpgradeScrollController>("UpgradeScrollController").puntoCruceAnimacion = 1f;
+            Do("click ToggleScroll", "wait 1");
+            Assert.True(Active("BuySlot"));
+            Do("click closeButton/ToggleScroll", "wait 1");
+            Assert.True(Active("NextPet"));
+        }
+
+        [Fact]
         public void ShopPricesRiseAndReachMax()
         {
             Enter(10000);

@@ -55,7 +55,7 @@ public class UpgradeScrollController : MonoBehaviour
             {
                 leftScrollImage.sprite = scrollFrames[i];
 
-                if (i == Mathf.RoundToInt(scrollFrames.Length * puntoCruceAnimacion))
+                if (i == Mathf.Min(Mathf.RoundToInt(scrollFrames.Length * puntoCruceAnimacion), scrollFrames.Length - 1))
                 {
                     if (upgradesContentGroup != null)
                     {
@@ -73,7 +73,7 @@ public class UpgradeScrollController : MonoBehaviour
             {
                 leftScrollImage.sprite = scrollFrames[i];
 
-                if (i == Mathf.RoundToInt(scrollFrames.Length * puntoCruceAnimacion))
+                if (i == Mathf.Min(Mathf.RoundToInt(scrollFrames.Length * puntoCruceAnimacion), scrollFrames.Length - 1))
                 {
                     if (mainContentGroup != null)
                     {

@@ -190,7 +190,7 @@ public class ChestUIManager : MonoBehaviour
         float popTime = 0f;
         while (popTime < 0.5f)
         {
-             if (Input.GetKeyDown(KeyCode.Space)) break;
+             if (Input.GetKeyDown(KeyCode.Space)) { yield return null; break; }
 
             popTime += Time.unscaledDeltaTime;
             float t = popTime / 0.5f;
